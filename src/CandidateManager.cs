@@ -732,7 +732,7 @@ public class Competitor
 /// the current match.
 /// </summary>
 [System.Serializable]
-public class Candidate
+public partial class Candidate
 {
     public int id;
     public bool isLock;
@@ -785,7 +785,7 @@ public class Candidate
 /// These are static definitions of a candidate. The Min_ values set level 1 and the Max_ values are
 /// reached around level 20, apart from the jitter.
 /// </summary>
-public class CandidatetDefaultValue
+public partial class CandidatetDefaultValue
 {
     public string _name;
     public bool isLock;

@@ -711,6 +711,7 @@ public class GamesManager : MonoBehaviour {
         // choice.
         GamesCandidateReceiver.Candidate.CompetitorArray[0] = CalculationCompetitor(NormalQuizReceiver.mNormalQuiz.answers[Random.Range(0, NormalQuizReceiver.mNormalQuiz.answers.Length)], GamesCandidateReceiver.Candidate.CompetitorArray[0]);
         GamesCandidateReceiver.Candidate.CompetitorArray[1] = CalculationCompetitor(NormalQuizReceiver.mNormalQuiz.answers[Random.Range(0, NormalQuizReceiver.mNormalQuiz.answers.Length)], GamesCandidateReceiver.Candidate.CompetitorArray[1]);
+        ResultReceiver.Candidate = GamesCandidateReceiver.Candidate;
         // A candidate is out at zero or fewer supporters or vote share, and bankrupt at zero or
         // fewer funds. Both flags can be set at once.
         if (ResultReceiver.Candidate.supporterOnGame <= 0 || ResultReceiver.Candidate.voterateOnGame <= 0) {
@@ -732,7 +733,6 @@ public class GamesManager : MonoBehaviour {
         }
 
         ResultReceiver.Ans = NormalQuizReceiver.mNormalQuiz.answers[mId];
-        ResultReceiver.Candidate = GamesCandidateReceiver.Candidate;
         ResultReceiver.Supporter_AddValue = Supporter_AddValue_Main;
         ResultReceiver.Funds_AddValue = Funds_AddValue_Main;
         ResultReceiver.Voterate_AddValue = Voterate_AddValue_Main;
@@ -824,6 +824,7 @@ public class GamesManager : MonoBehaviour {
         Calculation(EventQuizReceiver.mEventQuiz.answers[mId]);
         GamesCandidateReceiver.Candidate.CompetitorArray[0] = CalculationCompetitor(EventQuizReceiver.mEventQuiz.answers[Random.Range(0, EventQuizReceiver.mEventQuiz.answers.Length)], GamesCandidateReceiver.Candidate.CompetitorArray[0]);
         GamesCandidateReceiver.Candidate.CompetitorArray[1] = CalculationCompetitor(EventQuizReceiver.mEventQuiz.answers[Random.Range(0, EventQuizReceiver.mEventQuiz.answers.Length)], GamesCandidateReceiver.Candidate.CompetitorArray[1]);
+        ResultReceiver.Candidate = GamesCandidateReceiver.Candidate;
         if (ResultReceiver.Candidate.supporterOnGame <= 0 || ResultReceiver.Candidate.voterateOnGame <= 0)
         {
             ResultReceiver.Candidate.IsOut = true;
@@ -844,7 +845,6 @@ public class GamesManager : MonoBehaviour {
         }
 
         ResultReceiver.Ans = EventQuizReceiver.mEventQuiz.answers[mId];
-        ResultReceiver.Candidate = GamesCandidateReceiver.Candidate;
         ResultReceiver.Supporter_AddValue = Supporter_AddValue_Main;
         ResultReceiver.Funds_AddValue = Funds_AddValue_Main;
         ResultReceiver.Voterate_AddValue = Voterate_AddValue_Main;

@@ -63,7 +63,7 @@ public class TextProcessorHelper : MonoBehaviour
     /// Splits a value into units of 100000000 and 10000 plus a remainder, e.g. 123456789 shows 1,
     /// 2345 and 6789; a unit label is hidden when its part is zero.
     /// </summary>
-    public static void NumberProcessor(long mValue, GameObject mPanel, bool mIsShowNegativeText)
+    public static void NumberProcessor(long mValue, GameObject mPanel, bool mIsShowNegativeText = false)
     {
         bool mIsNegative = false;
         // Without the sign option, any value at or below zero is shown as a plain 0.
@@ -150,7 +150,7 @@ public class TextProcessorHelper : MonoBehaviour
     /// Takes a fraction and shows it times 100, e.g. 0.1234 shows 12.34; values at or below 1
     /// percent keep three decimals so small rates stay visible.
     /// </summary>
-    public static void PercentageProcessor(float mValue, GameObject mPanel, bool mIsShowNegativeText)
+    public static void PercentageProcessor(float mValue, GameObject mPanel, bool mIsShowNegativeText = false)
     {
         bool mIsNegative = false;
         if (mValue >= 0 || !mIsShowNegativeText)

@@ -1,0 +1,11 @@
+/// <summary>
+/// How an answer changes one stat.
+/// </summary>
+public enum ValueType
+{
+    None,
+    AddSmall,
+    AddLarge,
+    LessSmall,
+    LessLarge
+}
