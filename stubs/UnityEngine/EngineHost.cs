@@ -83,19 +83,19 @@ namespace UnityEngine
             Input.pressed = pressed;
         }
 
-        /// <summary>Runs one frame; the early action runs first, as input does.</summary>
-        public static void Step(Action early = null)
+        /// <summary>Runs one frame; the input action runs after Start and before Update, as input does.</summary>
+        public static void Step(Action input = null)
         {
             Frame++;
             now += FrameTime;
             inFrame = true;
-            if (early != null) Run(early);
             var behaviours = Behaviours;
             foreach (var b in behaviours.Where(b => Live(b) && b.awoken && !b.started))
             {
                 b.started = true;
                 Call(b, "Start");
             }
+            if (input != null) Run(input);
             foreach (var b in behaviours.Where(b => b.started)) if (Live(b)) Call(b, "Update");
             foreach (var run in coroutines.ToList()) if (run.frame < Frame && now >= run.resumeAt && coroutines.Contains(run)) Resume(run);
             DG.Tweening.DOTween.Update(FrameTime);
