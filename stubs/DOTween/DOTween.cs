@@ -59,14 +59,14 @@ namespace DG.Tweening
             }
             if (duration <= 0 || (loops >= 0 && t >= duration * loops))
             {
-                Render(1);
+                Finish();
                 Complete();
                 return;
             }
             int l = (int)(t / duration);
             if (l > loop)
             {
-                Render(1);
+                Finish();
                 loop = l;
                 Restart();
             }
@@ -97,6 +97,9 @@ namespace DG.Tweening
         internal virtual void Restart()
         {
         }
+
+        /// <summary>Shows the end of a loop.</summary>
+        internal virtual void Finish() => Render(1);
 
         internal abstract void Render(float easedPosition);
     }
@@ -196,6 +199,12 @@ namespace DG.Tweening
             float time = easedPosition * duration;
             foreach (var (tween, offset) in items.ToList())
                 if (time >= offset) tween.Goto(time - offset);
+        }
+
+        /// <summary>Every tween on the timeline ends, and completes if it has not yet.</summary>
+        internal override void Finish()
+        {
+            foreach (var (tween, _) in items.ToList()) tween.Goto(tween.Span);
         }
 
         internal override void Restart()
