@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         const float ScreenWidth = 1080, ScreenHeight = 1920;
 
-        public float orthographicSize = 5;
+        internal float orthographicSize = 5;
 
         public static Camera main => EngineHost.mainCamera;
 
@@ -34,7 +34,7 @@ namespace UnityEngine
     public class SpriteRenderer : Behaviour
     {
         public Sprite sprite;
-        public Color color = Color.white;
+        internal Color color = Color.white;
     }
 
     public class Collider2D : Behaviour

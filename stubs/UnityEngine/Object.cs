@@ -134,7 +134,7 @@ namespace UnityEngine
     /// <summary>Missing art: every sprite is a blank placeholder of its rect's size.</summary>
     public class Sprite : Object
     {
-        public Rect rect = new Rect(0, 0, 100, 100);
+        internal Rect rect = new Rect(0, 0, 100, 100);
     }
 
     public class WaitForSeconds

@@ -21,11 +21,12 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
+        const int FontSize = 14;
+
         public string text = "";
-        public int fontSize = 14;
 
         /// <summary>Full-width characters take the font size, others half of it.</summary>
-        public float preferredWidth => (text ?? "").Sum(c => c < 0x2E80 ? fontSize / 2f : fontSize);
+        public float preferredWidth => (text ?? "").Sum(c => c < 0x2E80 ? FontSize / 2f : FontSize);
     }
 
     public class Button : Behaviour
