@@ -54,11 +54,20 @@ public static class Player
     }
 
     /// <summary>
-    /// Calls a public method NAME of a behaviour in the scene, as its buttons do; else taps the object
-    /// at name or path NAME: its button, or a one-frame press on its collider.
+    /// Taps a shown button that calls method NAME (with argument N); a method that no button of the
+    /// scene calls is called on a behaviour in the scene. Else taps the shown object at name or path
+    /// NAME: its button, or a one-frame press on its collider.
     /// </summary>
     public static bool Tap(string name, int? number = null)
     {
+        var buttons = Scenes.Buttons.Where(b => b.call.Method.Name == name && b.argument == number).Select(b => b.button).ToList();
+        if (buttons.Count > 0)
+        {
+            Button shown = buttons.FirstOrDefault(b => b.gameObject.activeInHierarchy);
+            if (shown == null) Console.WriteLine("tap: every button that calls " + name + " is hidden");
+            else EngineHost.Step(shown.onClick.Invoke);
+            return shown != null;
+        }
         foreach (var behaviour in EngineHost.Behaviours.Where(b => b.enabled && b.gameObject.activeInHierarchy))
         {
             MethodInfo method = behaviour.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance, number == null ? Type.EmptyTypes : new[] { typeof(int) });
@@ -67,6 +76,11 @@ public static class Player
             return true;
         }
         GameObject target = Find(name);
+        if (target != null && !target.activeInHierarchy)
+        {
+            Console.WriteLine("tap: " + name + " is hidden");
+            return false;
+        }
         if (target != null && target.TryGetComponent(out Button button))
         {
             EngineHost.Step(button.onClick.Invoke);

@@ -4,14 +4,11 @@ using Xunit;
 
 public class LetterTests : GameTest
 {
-    /// <summary>Starts the Letter scene with its buttons and thanks panel hidden, as the scene holds them.</summary>
     LetterManager StartLetter()
     {
         PlayerPrefsHelper.SaveSelectedCandidateID(1);
         Start("Letter");
-        var letter = Find<LetterManager>();
-        foreach (var hidden in new[] { letter.Btn_Close, letter.Btn_Buy, letter.Btn_Read, letter.Panel_Thanks }) hidden.SetActive(false);
-        return letter;
+        return Find<LetterManager>();
     }
 
     [Fact]
@@ -53,6 +50,7 @@ public class LetterTests : GameTest
     public void PaidNovicePackShowsTheThanksPanel()
     {
         var letter = StartLetter();
+        Player.Scroll(0);
         Store.BillingStore.AnswerPaidForTests(true);
         Player.Tap("BuyProduct_NovicePackage");
         Player.Wait(0.5f);
@@ -60,16 +58,19 @@ public class LetterTests : GameTest
         Assert.True(letter.Panel_Thanks.activeSelf);
         Assert.Equal(1, Player.Find("Panel_Thanks/Thanks").GetComponent<CanvasGroup>().alpha);
         Assert.Equal(10000, PlayerPrefsHelper.LoadTicket());
+        Assert.DoesNotContain("Store purchase", Output(() => Player.Tap("BuyProduct_NovicePackage")));
     }
 
     [Theory]
-    [InlineData("BackClick", "Menu", "Letter:Action:Close")]
-    [InlineData("ReadClick", "Menu", "Letter:Action:Read")]
-    [InlineData("MenuClick", "Menu", "Letter:Enable")]
-    [InlineData("UpgradeClick", "Upgrade", "Letter:Enable")]
-    public void ExitsLeadToTheirScenes(string exit, string scene, string lastEvent)
+    [InlineData("BackClick", false, "Menu", "Letter:Action:Close")]
+    [InlineData("ReadClick", true, "Menu", "Letter:Action:Read")]
+    [InlineData("MenuClick", false, "Menu", "Letter:Enable")]
+    [InlineData("UpgradeClick", false, "Upgrade", "Letter:Enable")]
+    public void ExitsLeadToTheirScenes(string exit, bool ownsPack, string scene, string lastEvent)
     {
+        PlayerPrefsHelper.SaveIsBuyIsPurchasedNewbie(ownsPack);
         StartLetter();
+        Player.Scroll(0);
         Player.Tap(exit);
 
         Assert.Equal(scene, EngineHost.SceneName);

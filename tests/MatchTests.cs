@@ -11,13 +11,21 @@ public class MatchTests : GameTest
         return new NormalQuiz { id = 99, question = "題目", answers = new[] { answer, answer, answer } };
     }
 
-    /// <summary>Resumes the saved match in the Game scene and answers the given quiz.</summary>
+    /// <summary>Resumes the saved match in the Game scene, opens a quiz from its bubble and answers it with the given quiz.</summary>
     static Candidate Answer(NormalQuiz quiz)
     {
-        Player.Wait(0.1f);
+        Player.Wait(4);
+        Player.Tap("Sprite_QuizIcon0");
         Find<GamesManager>().NormalQuizReceiver.mNormalQuiz = quiz;
         Player.Tap("ClickNormalQuizAnswer", 0);
         return Find<GamesManager>().GamesCandidateReceiver.Candidate;
+    }
+
+    /// <summary>Waits for the result panel to offer Done, then taps it.</summary>
+    static void ResultDone()
+    {
+        Player.Wait(10);
+        Player.Tap("ClickResultDone");
     }
 
     [Fact]
@@ -52,7 +60,7 @@ public class MatchTests : GameTest
         Player.Wait(2);
         var games = Find<GamesManager>();
         Assert.True(games.Panel_Quiz.activeSelf && !games.Panel_Main.activeSelf);
-        Assert.Equal("題目 7：請選擇你的回應", Text("Text_Quiz_Real"));
+        Assert.Equal("題目 7：請選擇你的回應", Text("NormalQuizReceiver/Text_Quiz_Real"));
         Assert.Equal(Vector3.one.x, games.NormalQuizReceiver.Panel_Ans_2.transform.localScale.x);
 
         Player.Tap("ClickNormalQuizAnswer", 0);
@@ -96,23 +104,29 @@ public class MatchTests : GameTest
         SaveMatch(1, c => c.remainingNumberofDays = 3);
         Start("Game");
         Answer(Quiz(ValueType.AddSmall, ValueType.None, ValueType.None));
-        Player.Tap("ClickResultDone");
+        ResultDone();
         Player.Wait(1.5f);
         Assert.Equal("Game", EngineHost.SceneName);
         Assert.True(Find<GamesManager>().Panel_Main.activeSelf);
         Assert.Equal("2", Text("GamesCandidateReceiver/Text_Days"));
         Assert.Equal(1, PlayerPrefsHelper.LoadCandidate(1).EventDays);
+        string shown = Player.Show();
+        Assert.DoesNotContain("Panel_Quiz", shown);
+        Assert.DoesNotContain("Panel_Result", shown);
+        Assert.DoesNotContain("Text_CandidateAnswer", shown);
+        Assert.Contains("hidden", Output(() => Player.Tap("ClickNormalQuizAnswer", 1)));
+        Assert.Equal(2, PlayerPrefsHelper.LoadCandidate(1).remainingNumberofDays);
 
         SaveMatch(1, c => c.remainingNumberofDays = 1);
         Start("Game");
         Answer(Quiz(ValueType.AddSmall, ValueType.None, ValueType.None));
-        Player.Tap("ClickResultDone");
+        ResultDone();
         Assert.Equal("VotingDate", EngineHost.SceneName);
 
         SaveMatch(1, c => c.fundsOnGame = 1);
         Start("Game");
         Answer(Quiz(ValueType.None, ValueType.None, ValueType.LessSmall));
-        Player.Tap("ClickResultDone");
+        ResultDone();
         Assert.Equal("ResultOut", EngineHost.SceneName);
     }
 
@@ -178,7 +192,7 @@ public class MatchTests : GameTest
         Assert.Equal(saved.CompetitorArray[0].supporterOnGame, player.CompetitorArray[0].supporterOnGame);
         Assert.True(player.CompetitorArray[1].IsBankrupt && !player.CompetitorArray[1].IsOut);
         Assert.True(player.CompetitorArray[1].supporterOnGame > saved.CompetitorArray[1].supporterOnGame);
-        Player.Tap("ClickResultDone");
+        ResultDone();
         Assert.Equal("ResultOut", EngineHost.SceneName);
     }
 
@@ -188,7 +202,7 @@ public class MatchTests : GameTest
         SaveMatch(5, c => c.EventDays = 0);
         Start("Game");
         Answer(Quiz(ValueType.AddSmall, ValueType.None, ValueType.None));
-        Player.Tap("ClickResultDone");
+        ResultDone();
         Assert.Null(Find<GamesManager>().EventQuizReceiver.mEventQuiz);
         Assert.Equal(1, PlayerPrefsHelper.LoadCandidate(5).EventDays);
 
@@ -197,9 +211,11 @@ public class MatchTests : GameTest
             c.EventDays = 3;
             c.EventQuizArray = new[] { 4, 5, 6 };
         });
+        // The roll fires the event four times in five; this seed is one where it does.
+        UnityEngine.Random.InitState(2);
         Start("Game");
         Answer(Quiz(ValueType.AddSmall, ValueType.None, ValueType.None));
-        Player.Tap("ClickResultDone");
+        ResultDone();
         var games = Find<GamesManager>();
         Assert.Equal(4, games.EventQuizReceiver.mEventQuiz.id);
         Assert.Equal(0, PlayerPrefsHelper.LoadCandidate(5).EventDays);

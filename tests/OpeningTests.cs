@@ -13,6 +13,8 @@ public class OpeningTests : GameTest
         Start("FirstChoice");
         Player.Wait(1);
         Assert.False(Active("FirstChoiceManager/Btn_Done"));
+        Assert.Contains("hidden", Output(() => Player.Tap("DoneClick")));
+        Assert.Equal("FirstChoice", EngineHost.SceneName);
 
         Player.Tap("Item_2/Panel_Anim/Candidate");
         Player.Tap("Item_4/Panel_Anim/Candidate");
@@ -106,9 +108,9 @@ public class OpeningTests : GameTest
         PlayerPrefsHelper.SaveIsRateEnable(true);
         Start("Menu");
         Player.Wait(1);
-        Assert.Null(Player.Find("Panel_Rate/Rate"));
+        Assert.False(Active("Panel_Rate"));
         Player.Wait(1);
-        Assert.NotNull(Player.Find("Panel_Rate/Rate"));
+        Assert.True(Active("Panel_Rate"));
         Assert.False(PlayerPrefsHelper.LoadIsRateEnable());
         Player.Tap("DisableRate");
         Assert.False(Active("Panel_Rate"));
@@ -125,7 +127,7 @@ public class OpeningTests : GameTest
         PlayerPrefsHelper.SaveIsRateEnable(true);
         Start("Menu");
         Player.Wait(2);
-        Assert.Null(Player.Find("Panel_Rate/Rate"));
+        Assert.False(Active("Panel_Rate"));
     }
 
     [Fact]

@@ -37,7 +37,6 @@ public class ResultTests : GameTest
         Start(scene);
         var result = Find<ResultManager>();
         var particles = result.Particle_Normal.Concat(result.Particle_Money).ToList();
-        particles.ForEach(p => p.SetActive(false));
         Player.Wait(7);
 
         Assert.Equal(100 + tickets, PlayerPrefsHelper.LoadTicket());
@@ -124,7 +123,8 @@ public class ResultTests : GameTest
         Start("ResultWin");
         Player.Wait(7);
 
-        Assert.Equal(shown, Find<LuckyWheelManager>().Text_Remainingtimes.text == spinsShown.ToString());
+        var wheel = Find<ResultManager>().LuckyWheelManager;
+        Assert.Equal(shown, wheel.gameObject.activeSelf && wheel.Text_Remainingtimes.text == spinsShown.ToString());
         Assert.Equal(spinsShown, PlayerPrefsHelper.LoadADsRemainingTimes());
     }
 

@@ -146,7 +146,6 @@ public class UpgradeShopTests : GameTest
         PlayerPrefsHelper.SaveIsBuyIsPurchasedNewbie(true);
         Start("Shop");
         var shop = Find<ShopManager>();
-        shop.Image_NovicePackage_Soldout.SetActive(false);
         Player.Wait(0.1f);
 
         Assert.True(shop.Image_NovicePackage_Soldout.activeSelf);

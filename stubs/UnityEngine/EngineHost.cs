@@ -147,9 +147,18 @@ namespace UnityEngine
             camera.transform.position = new Vector3(0, 0, -10);
             mainCamera = camera.AddComponent<Camera>();
             Run(builders[name]);
-            for (int i = 0; i < pendingWake.Count; i++) FillFields(pendingWake[i], pendingWake[i].gameObject, 0);
+            FillScene();
             suspendWake--;
             Flush();
+        }
+
+        /// <summary>
+        /// Fills the unset serialized fields of every behaviour the loading scene holds so far. A scene
+        /// builder calls it to arrange the filled objects, as the scene's data would, before any wakes.
+        /// </summary>
+        public static void FillScene()
+        {
+            for (int i = 0; i < pendingWake.Count; i++) FillFields(pendingWake[i], pendingWake[i].gameObject, 0);
         }
 
         static bool IsStub(Type type) => type.Assembly == typeof(EngineHost).Assembly;
