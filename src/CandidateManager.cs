@@ -652,9 +652,9 @@ public class CandidateManager : MonoBehaviour
                      "麴", "家", "封", "芮", "羿", "儲", "靳", "汲", "邴", "糜", "松", "井" };
         for (int i = 0; i < mCount; i++)
         {
-            string l = thirdName[UnityEngine.Random.Range(0, thirdName.Length - 1)];
-            string m = secondName[UnityEngine.Random.Range(0, secondName.Length - 1)];
-            string f = LastName[UnityEngine.Random.Range(0, LastName.Length - 1)];
+            string l = thirdName[UnityEngine.Random.Range(0, thirdName.Length)];
+            string m = secondName[UnityEngine.Random.Range(0, secondName.Length)];
+            string f = LastName[UnityEngine.Random.Range(0, LastName.Length)];
 
             string nickname = l + m + f;
 

@@ -179,6 +179,8 @@ public class GamesCandidateReceiver : MonoBehaviour
             Tween mFunds_Tween = DG.Tweening.DOTween.To(value => {
                 TextProcessorHelper.NumberProcessor((long)value, Panel_Funds_Main, false);
             }, mFunds_BeforeValue, mFunds_AfterValue, 0.5f).SetEase(Ease.OutExpo).OnComplete(()=>{
+                // The float count rounds totals above 2^24, so the exact one is drawn at the end.
+                TextProcessorHelper.NumberProcessor(mFunds_AfterValue, Panel_Funds_Main, false);
                 Panel_Funds_Main.transform.DOPunchScale(new Vector3(0.35f,0.35f), 0.5f, 1, 1f);
             });
             mySequence.Append(mFunds_Tween);

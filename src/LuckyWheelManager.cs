@@ -166,7 +166,7 @@ public class LuckyWheelManager : MonoBehaviour
                 RangeMin = 208;
                 RangeMax = 245;
                 Magnification = Magnification_Big;
-                Image_GotTicket.sprite = TicketIcon[3];
+                Image_GotTicket.sprite = TicketIcon[2];
                 break;
 
             case 6:

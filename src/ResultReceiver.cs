@@ -472,6 +472,8 @@ public class ResultReceiver : MonoBehaviour
                 TextProcessorHelper.NumberProcessor((long)value, Panel_Funds_Current, false);
             }, (float)Original_Funds_long, (float)Candidate.fundsOnGame, CountdownTime).SetEase(Ease.OutExpo).OnComplete(() =>
             {
+                // The float count rounds totals above 2^24, so the exact one is drawn at the end.
+                TextProcessorHelper.NumberProcessor(Candidate.fundsOnGame, Panel_Funds_Current, false);
                 Panel_Funds_Current.transform.DOPunchScale(new Vector3(0.1f, 0.1f), CountdownDoneScaleTime, 1, 1f).OnComplete(() =>
                 {
                 });
@@ -573,8 +575,8 @@ public class ResultReceiver : MonoBehaviour
             );
         }
 
-        // With both feedback strings empty, neither block below adds a step and no callback
-        // reaches AnimInit_End, so no continue button appears. The dotted line still fades in.
+        // With both feedback strings empty, neither block adds a step and AnimInit_End follows
+        // the dotted line.
         if(Ans.badfeedback != "")
         {
             GameObject fadeObj_1 = Panel_BadComment.transform.Find("Image").gameObject;
@@ -603,6 +605,13 @@ public class ResultReceiver : MonoBehaviour
                     }
                 }
             );
+        }
+        else if (Ans.goodfeedback == "")
+        {
+            last.OnComplete(() =>
+            {
+                AnimInit_End();
+            });
         }
         
     }

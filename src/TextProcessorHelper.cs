@@ -31,6 +31,8 @@ public class TextProcessorHelper : MonoBehaviour
             }, mStartValue, mTargetValue, mSpeed).SetEase(Ease.OutExpo).OnComplete(
             delegate
             {
+                // The float count rounds totals above 2^24, so the exact one is drawn at the end.
+                NumberProcessor(mTargetValue, mPanel, false);
                 if (IsPunchScale)
                 {
                     // The punch runs only once the count has reached its target.
@@ -88,6 +90,7 @@ public class TextProcessorHelper : MonoBehaviour
             mValue *= -1;
             mIsNegative = true;
         }
+        bool mIsZero = mValue == 0;
         if (mValue >= 100000000)
         {
             mPanel.transform.Find("Text_BillionValue").gameObject.GetComponent<Text>().text = (mValue / 100000000).ToString();
@@ -112,8 +115,9 @@ public class TextProcessorHelper : MonoBehaviour
             mPanel.transform.Find("Text_MillionValue").gameObject.GetComponent<Text>().enabled = false;
             mPanel.transform.Find("Text_MillionText").gameObject.GetComponent<Text>().enabled = false;
         }
-        // A remainder of zero hides this field, so 20000 shows only the ten-thousand part.
-        if (mValue > 0)
+        // A remainder of zero hides this field, so 20000 shows only the ten-thousand part; a
+        // whole value of zero still shows its 0.
+        if (mValue > 0 || mIsZero)
         {
             mPanel.transform.Find("Text_OtherValue").gameObject.GetComponent<Text>().text = mValue.ToString();
             mPanel.transform.Find("Text_OtherValue").gameObject.GetComponent<Text>().enabled = true;

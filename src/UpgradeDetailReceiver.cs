@@ -179,8 +179,9 @@ public class UpgradeDetailReceiver : MonoBehaviour
     /// </summary>
     public void AnimUpgrade(long mSupporter_AddValue, long mFunds_AddValue, float mVoterate_AddValue, int mPrice_LessValue)
     {
-        // Stops every active DOTween tween, not only this screen's, before the counters start.
-        DOTween.KillAll(false);
+        // Completes and stops every active DOTween tween, not only this screen's, before the
+        // counters start, so an unfinished intro still shows its buttons and punches end at rest.
+        DOTween.KillAll(true);
         var _Supporter = Candidate.supporter;
         var _Supporter_After = _Supporter - mSupporter_AddValue;
 
@@ -217,6 +218,8 @@ public class UpgradeDetailReceiver : MonoBehaviour
         }, _Funds_After, _Funds, 0.85f).SetEase(Ease.OutExpo)
         .OnComplete(() =>
         {
+            // The float count rounds totals above 2^24, so the exact one is drawn at the end.
+            TextProcessorHelper.NumberProcessor(_Funds, Panel_Funds, false);
             Panel_Funds.transform.DOPunchScale(new Vector3(0.1f, 0.1f), 0.5f, 1, 1);
         })
         );

@@ -36,6 +36,13 @@ public abstract class GameTest : IDisposable
 
     protected static string Text(string path) => Player.Find(path).GetComponent<Text>().text;
 
+    /// <summary>Checks that the number panel at the path shows the value, under a hundred million, digit for digit.</summary>
+    protected static void AssertShows(long value, string panel)
+    {
+        Assert.Equal((value / 10000).ToString(), Text(panel + "/Text_MillionValue"));
+        Assert.Equal((value % 10000).ToString(), Text(panel + "/Text_OtherValue"));
+    }
+
     protected static bool Active(string path) => Player.Find(path).activeInHierarchy;
 
     protected static string Output(Action action)

@@ -14,6 +14,7 @@ public class LabTests : GameTest
     [InlineData(-5, false, "Other 0")]
     [InlineData(-120003, true, "Negative -, Million 12, Other 3")]
     [InlineData(7, true, "Negative +, Other 7")]
+    [InlineData(0, true, "Negative +, Other 0")]
     public void NumberSplitsIntoHundredMillionTenThousandAndRest(long value, bool signed, string shown)
     {
         var panel = new GameObject("Panel");

@@ -82,6 +82,7 @@ public class MatchTests : GameTest
         Assert.Equal("好評 7-1", Text("Text_GoodComment"));
         Assert.Equal("+", Text("Panel_Supporter_Value/Text_NegativeText"));
         Assert.Equal("-", Text("Panel_Funds_Value/Text_NegativeText"));
+        AssertShows(match.fundsOnGame, "Panel_Funds_Current");
         Assert.False(games.ResultReceiver.Image_Status.gameObject.activeSelf);
     }
 
@@ -128,6 +129,16 @@ public class MatchTests : GameTest
         Answer(Quiz(ValueType.None, ValueType.None, ValueType.LessSmall));
         ResultDone();
         Assert.Equal("ResultOut", EngineHost.SceneName);
+
+        SaveMatch(1, c => c.remainingNumberofDays = 3);
+        Start("Game");
+        var withoutComments = Quiz(ValueType.None, ValueType.None, ValueType.AddSmall);
+        withoutComments.answers[0].goodfeedback = "";
+        var player = Answer(withoutComments);
+        ResultDone();
+        Player.Wait(1.5f);
+        Assert.True(Find<GamesManager>().Panel_Main.activeSelf);
+        AssertShows(player.fundsOnGame, "Panel_Funds_Main");
     }
 
     [Fact]

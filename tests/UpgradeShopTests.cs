@@ -62,6 +62,14 @@ public class UpgradeShopTests : GameTest
         Assert.Equal((5000 - before.price_NextUpgrade).ToString(), Text("Text_TicketCount"));
         Assert.Equal("2", Text("TextLevel"));
         Assert.Equal("3", Text("Text_Upgrade_Level"));
+        AssertShows(after.funds, "Panel_Funds");
+
+        PlayerPrefsHelper.SaveTicket(5000);
+        Start("UpgradeDetail");
+        Player.Tap("UpgradeClick");
+        Player.Wait(1);
+        Player.Tap("BackClick");
+        Assert.Equal("Upgrade", EngineHost.SceneName);
     }
 
     [Fact]
