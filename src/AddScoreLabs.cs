@@ -28,9 +28,9 @@ public class AddScoreLabs : MonoBehaviour
 
         mScoreSequence.Append(DOTween.To(value =>
             {
-                double GGSource = System.Math.Floor(value);
+                double floorValue = System.Math.Floor(value);
                 // Floors the tweened value so the text shows whole numbers only.
-                GetComponent<Text>().text = GGSource + "";
+                GetComponent<Text>().text = floorValue + "";
             }, mOldScore, newScore, 10).SetEase(Ease.Linear));
             // The next appended tween starts from this score.
             mOldScore = newScore;

@@ -27,11 +27,11 @@ public class DragDropScene : MonoBehaviour, IDragHandler, IPointerDownHandler, I
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        Vector3 tmp = this.transform.position;
-        Vector3 ms = Input.mousePosition;
+        Vector3 objectPosition = this.transform.position;
+        Vector3 mousePosition = Input.mousePosition;
         // Offset from pointer to object, kept for the whole drag.
-        xValue = tmp.x - ms.x;
-        yValue = tmp.y - ms.y;
+        xValue = objectPosition.x - mousePosition.x;
+        yValue = objectPosition.y - mousePosition.y;
     }
 
     public void OnPointerUp(PointerEventData eventData)

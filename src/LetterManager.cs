@@ -153,12 +153,12 @@ public class LetterManager : MonoBehaviour
     public void EnableThanksMsg()
     {
         Panel_Thanks.SetActive(true);
-        GameObject mittle = Panel_Thanks.transform.Find("Thanks").gameObject;
-        Vector2 mPos = mittle.GetComponent<RectTransform>().anchoredPosition;
-        mittle.GetComponent<CanvasGroup>().alpha = 0;
+        GameObject mThanks = Panel_Thanks.transform.Find("Thanks").gameObject;
+        Vector2 mPos = mThanks.GetComponent<RectTransform>().anchoredPosition;
+        mThanks.GetComponent<CanvasGroup>().alpha = 0;
 
-        mittle.GetComponent<CanvasGroup>().DOFade(1, 0.35f);
-        mittle.GetComponent<RectTransform>().DOAnchorPosY(mPos.y, 0.5f).From(new Vector2(mPos.x, mPos.y - 100));
+        mThanks.GetComponent<CanvasGroup>().DOFade(1, 0.35f);
+        mThanks.GetComponent<RectTransform>().DOAnchorPosY(mPos.y, 0.5f).From(new Vector2(mPos.x, mPos.y - 100));
     }
 
     public void BackClick()

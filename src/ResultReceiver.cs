@@ -201,19 +201,19 @@ public class ResultReceiver : MonoBehaviour
         // The Current field first shows the pre-turn value, and AnimInit_AddValue later counts it
         // up to supporterOnGame. Init already wrote the final value, so this call overwrites it
         // before the panel fades in.
-        long OriginasdValue;
+        long OriginalValue;
 
         // 如果是0
         if(Supporter_AddValue != 0)
         {
-            OriginasdValue = Candidate.supporterOnGame - Supporter_AddValue;
+            OriginalValue = Candidate.supporterOnGame - Supporter_AddValue;
         }
         else
         {
-            OriginasdValue = Candidate.supporterOnGame;
+            OriginalValue = Candidate.supporterOnGame;
         }
 
-        TextProcessorHelper.NumberProcessor(OriginasdValue, Panel_Supporter_Current, false);
+        TextProcessorHelper.NumberProcessor(OriginalValue, Panel_Supporter_Current, false);
 
 
         midSeg_1.Join(Panel_Supporter_Current.GetComponent<CanvasGroup>().DOFade(1, CurrentFadeTime));
@@ -261,20 +261,20 @@ public class ResultReceiver : MonoBehaviour
         midSeg_1.Join(fadeObj_2.GetComponent<RectTransform>().DOAnchorPosY(Title_Vector2.y, CurrentMoveTime).From(new Vector2(Title_Vector2.x, Title_Vector2.y - 100)));
 
         
-        long OriginasdValue;
+        long OriginalValue;
 
         // 如果是0
         if (Funds_AddValue != 0)
         {
-            OriginasdValue = Candidate.fundsOnGame - Funds_AddValue;
+            OriginalValue = Candidate.fundsOnGame - Funds_AddValue;
         }
         else
         {
-            OriginasdValue = Candidate.fundsOnGame;
+            OriginalValue = Candidate.fundsOnGame;
         }
 
 
-        TextProcessorHelper.NumberProcessor(OriginasdValue, Panel_Funds_Current, false);
+        TextProcessorHelper.NumberProcessor(OriginalValue, Panel_Funds_Current, false);
         midSeg_1.Join(Panel_Funds_Current.GetComponent<CanvasGroup>().DOFade(1, CurrentFadeTime));
         midSeg_1.Join(Panel_Funds_Current.GetComponent<RectTransform>().DOAnchorPosY(Current_Vector2.y, CurrentMoveTime).From(new Vector2(Current_Vector2.x, Current_Vector2.y - 100))).OnComplete
             (() =>
@@ -318,20 +318,20 @@ public class ResultReceiver : MonoBehaviour
         midSeg_1.Join(fadeObj_2.GetComponent<RectTransform>().DOAnchorPosY(Title_Vector2.y, CurrentMoveTime).From(new Vector2(Title_Vector2.x, Title_Vector2.y - 100)));
 
 
-        float OriginasdValue;
+        float OriginalValue;
 
         // 如果是0
         if (Voterate_AddValue != 0)
         {
-            OriginasdValue = Candidate.voterateOnGame - Voterate_AddValue;
+            OriginalValue = Candidate.voterateOnGame - Voterate_AddValue;
         }
         else
         {
-            OriginasdValue = Candidate.voterateOnGame;
+            OriginalValue = Candidate.voterateOnGame;
         }
 
 
-        TextProcessorHelper.PercentageProcessor(OriginasdValue, Panel_Voterate_Current, false);
+        TextProcessorHelper.PercentageProcessor(OriginalValue, Panel_Voterate_Current, false);
         midSeg_1.Join(Panel_Voterate_Current.GetComponent<CanvasGroup>().DOFade(1, CurrentFadeTime));
         midSeg_1.Join(Panel_Voterate_Current.GetComponent<RectTransform>().DOAnchorPosY(Current_Vector2.y, CurrentMoveTime).From(new Vector2(Current_Vector2.x, Current_Vector2.y - 100))).OnComplete
             (() =>
