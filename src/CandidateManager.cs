@@ -327,17 +327,17 @@ public class CandidateManager : MonoBehaviour
         CandidatetDefaultValue mCandidate = null;
         mCandidate = GetCandidateDefaultValue(mId);
 
-        // This value holds the gain for the next level. nextValue below holds the current stats,
+        // This value holds the gain for the next level. currentValue below holds the current stats,
         // which are used only for pricing.
-        CandidateValueItem nextvalue = GetNextUpgradeValue(mId);
+        CandidateValueItem nextUpgradeValue = GetNextUpgradeValue(mId);
 
         long supporter = (long)(Base_Supporter * mCandidate.Min_Supporter_Value);
         long funds = (long)(Base_Funds * mCandidate.Min_Funds_Value);
         float voterate = Base_Voterate + mCandidate.Min_Voterate_Value;
-        CandidateValueItem nextValue = new CandidateValueItem { Supporter = supporter, Funds = funds, Voterate = voterate };
-        price_NextUpgrade = GetNextUpgradePrice(mId, nextValue);
+        CandidateValueItem currentValue = new CandidateValueItem { Supporter = supporter, Funds = funds, Voterate = voterate };
+        price_NextUpgrade = GetNextUpgradePrice(mId, currentValue);
 
-        return new Candidate { id = mId, isLock = mCandidate.isLock, level = 1, win = 0, lose = 0, supporter = supporter, funds = funds, voterate = voterate, supporter_NextUpgrade = nextvalue.Supporter, funds_NextUpgrade = nextvalue.Funds, voterate_NextUpgrade = nextvalue.Voterate, price_NextUpgrade = price_NextUpgrade, isGameStart = false};
+        return new Candidate { id = mId, isLock = mCandidate.isLock, level = 1, win = 0, lose = 0, supporter = supporter, funds = funds, voterate = voterate, supporter_NextUpgrade = nextUpgradeValue.Supporter, funds_NextUpgrade = nextUpgradeValue.Funds, voterate_NextUpgrade = nextUpgradeValue.Voterate, price_NextUpgrade = price_NextUpgrade, isGameStart = false};
     }
 
     /// <summary>
@@ -355,8 +355,8 @@ public class CandidateManager : MonoBehaviour
             mCandidate.funds += mCandidate.funds_NextUpgrade;
             mCandidate.voterate += mCandidate.voterate_NextUpgrade;
             CandidateValueItem new_nextvalue = GetNextUpgradeValue(mCandidate.id);
-            var nextValue = new CandidateValueItem { Supporter = mCandidate.supporter, Funds = mCandidate.funds, Voterate = mCandidate.voterate };
-            int new_price_nextvalue = GetNextUpgradePrice(mCandidate.id, nextValue);
+            var currentValue = new CandidateValueItem { Supporter = mCandidate.supporter, Funds = mCandidate.funds, Voterate = mCandidate.voterate };
+            int new_price_nextvalue = GetNextUpgradePrice(mCandidate.id, currentValue);
             mCandidate.supporter_NextUpgrade = new_nextvalue.Supporter;
             mCandidate.funds_NextUpgrade = new_nextvalue.Funds;
             mCandidate.voterate_NextUpgrade = new_nextvalue.Voterate;

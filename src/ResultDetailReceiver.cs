@@ -255,7 +255,7 @@ public class ResultDetailReceiver : MonoBehaviour
         #region Counting Upper
         // Each side's count-up lasts five times its vote share in seconds, so a side with a 0.6
         // share animates for 3 seconds and a side with no share finishes at once.
-        float Me = TotalVoterate_Me * 5;
+        float Duration_Me = TotalVoterate_Me * 5;
         // The labels were filled with final values above; they are reset to zero so the count-up
         // starts from nothing.
         TextProcessorHelper.NumberProcessor(0, Panel_CompetitorMe_TotalVote);
@@ -268,7 +268,7 @@ public class ResultDetailReceiver : MonoBehaviour
 
         //++ Me
         TweenSequence.Append(
-            Slider_CompetitorMe.DOValue(TotalVoterate_Me, Me).From(0).SetEase(Ease.OutExpo)
+            Slider_CompetitorMe.DOValue(TotalVoterate_Me, Duration_Me).From(0).SetEase(Ease.OutExpo)
         );
 
         // Join runs the count-up in parallel with the slider that was just appended, so the bar
@@ -279,7 +279,7 @@ public class ResultDetailReceiver : MonoBehaviour
                 // The tween runs on a float, so the vote label shows the value truncated to a
                 // whole number at each step.
                 TextProcessorHelper.NumberProcessor((long)value, Panel_CompetitorMe_TotalVote);
-            }, 0, (float)TotalVote_Me, Me).SetEase(Ease.OutExpo).OnComplete(() =>
+            }, 0, (float)TotalVote_Me, Duration_Me).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 // The punch is created in OnComplete, so it plays on its own and is not part of
                 // the sequence.
@@ -291,7 +291,7 @@ public class ResultDetailReceiver : MonoBehaviour
             DOTween.To((System.Single value) =>
             {
                 TextProcessorHelper.PercentageProcessor(value, Panel_CompetitorMe_TotalVoterate);
-            }, 0, TotalVoterate_Me, Me).SetEase(Ease.OutExpo).OnComplete(() =>
+            }, 0, TotalVoterate_Me, Duration_Me).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 Panel_CompetitorMe_TotalVoterate.transform.DOPunchScale(new Vector3(.1f, .1f), 0.5f, 1, 1);
             })
@@ -300,21 +300,21 @@ public class ResultDetailReceiver : MonoBehaviour
         //++ CPU0
         if (this.Candidate.CompetitorArray[0].IsBankrupt == false && this.Candidate.CompetitorArray[0].IsOut == false)
         {
-            float Competitor0 = TotalVoterate_Competitor0 * 5;
+            float Duration_Competitor0 = TotalVoterate_Competitor0 * 5;
             TextProcessorHelper.NumberProcessor(0, Panel_Competitor0_TotalVote);
             TextProcessorHelper.PercentageProcessor(0, Panel_Competitor0_TotalVoterate);
 
             // Every active side is joined to the first step, so all count-ups start together, and
             // that step lasts as long as the longest of them.
             TweenSequence.Join(
-                Slider_Competitor0.DOValue(TotalVoterate_Competitor0, Competitor0).From(0).SetEase(Ease.OutExpo)
+                Slider_Competitor0.DOValue(TotalVoterate_Competitor0, Duration_Competitor0).From(0).SetEase(Ease.OutExpo)
             );
 
             TweenSequence.Join(
             DOTween.To((System.Single value) =>
             {
                 TextProcessorHelper.NumberProcessor((long)value, Panel_Competitor0_TotalVote);
-            }, 0, (float)TotalVote_Competitor0, Competitor0).SetEase(Ease.OutExpo).OnComplete(() =>
+            }, 0, (float)TotalVote_Competitor0, Duration_Competitor0).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 Panel_Competitor0_TotalVote.transform.DOPunchScale(new Vector3(.1f, .1f), 0.5f, 1, 1);
             })
@@ -324,7 +324,7 @@ public class ResultDetailReceiver : MonoBehaviour
             DOTween.To((System.Single value) =>
             {
                 TextProcessorHelper.PercentageProcessor(value, Panel_Competitor0_TotalVoterate);
-            }, 0, TotalVoterate_Competitor0, Competitor0).SetEase(Ease.OutExpo).OnComplete(() =>
+            }, 0, TotalVoterate_Competitor0, Duration_Competitor0).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 Panel_Competitor0_TotalVoterate.transform.DOPunchScale(new Vector3(.1f, .1f), 0.5f, 1, 1);
             })
@@ -334,19 +334,19 @@ public class ResultDetailReceiver : MonoBehaviour
         //++ CPU1
         if (this.Candidate.CompetitorArray[1].IsBankrupt == false && this.Candidate.CompetitorArray[1].IsOut == false)
         {
-            float Competitor1 = TotalVoterate_Competitor1 * 5;
+            float Duration_Competitor1 = TotalVoterate_Competitor1 * 5;
             TextProcessorHelper.NumberProcessor(0, Panel_Competitor1_TotalVote);
             TextProcessorHelper.PercentageProcessor(0, Panel_Competitor1_TotalVoterate);
 
             TweenSequence.Join(
-                Slider_Competitor1.DOValue(TotalVoterate_Competitor1, Competitor1).From(0).SetEase(Ease.OutExpo)
+                Slider_Competitor1.DOValue(TotalVoterate_Competitor1, Duration_Competitor1).From(0).SetEase(Ease.OutExpo)
             );
 
             TweenSequence.Join(
             DOTween.To((System.Single value) =>
             {
                 TextProcessorHelper.NumberProcessor((long)value, Panel_Competitor1_TotalVote);
-            }, 0, (float)TotalVote_Competitor1, Competitor1).SetEase(Ease.OutExpo).OnComplete(() =>
+            }, 0, (float)TotalVote_Competitor1, Duration_Competitor1).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 Panel_Competitor1_TotalVote.transform.DOPunchScale(new Vector3(.1f, .1f), 0.5f, 1, 1);
             })
@@ -356,7 +356,7 @@ public class ResultDetailReceiver : MonoBehaviour
             DOTween.To((System.Single value) =>
             {
                 TextProcessorHelper.PercentageProcessor(value, Panel_Competitor1_TotalVoterate);
-            }, 0, TotalVoterate_Competitor1, Competitor1).SetEase(Ease.OutExpo).OnComplete(() =>
+            }, 0, TotalVoterate_Competitor1, Duration_Competitor1).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 Panel_Competitor1_TotalVoterate.transform.DOPunchScale(new Vector3(.1f, .1f), 0.5f, 1, 1);
             })

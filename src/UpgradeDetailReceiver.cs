@@ -60,10 +60,10 @@ public class UpgradeDetailReceiver : MonoBehaviour
         BackgroundColor.color = CandidatetDefaultValue.color;
 
         //判斷是否有被selected
-        int SelectedColor = PlayerPrefsHelper.LoadSelectedCandidateID();
+        int SelectedID = PlayerPrefsHelper.LoadSelectedCandidateID();
         // The selected ID comes from PlayerPrefs. Exactly one of SelectBtn and SelectedBtn stays
         // active.
-        if (Candidate.id == SelectedColor)
+        if (Candidate.id == SelectedID)
         {
             SelectIcon.SetActive(true);
             SelectBtn.SetActive(false);
@@ -183,18 +183,18 @@ public class UpgradeDetailReceiver : MonoBehaviour
         // counters start, so an unfinished intro still shows its buttons and punches end at rest.
         DOTween.KillAll(true);
         var _Supporter = Candidate.supporter;
-        var _Supporter_After = _Supporter - mSupporter_AddValue;
+        var _Supporter_Before = _Supporter - mSupporter_AddValue;
 
         var _Funds = Candidate.funds;
-        var _Funds_After = _Funds - mFunds_AddValue;
+        var _Funds_Before = _Funds - mFunds_AddValue;
 
         var _Voterate = Candidate.voterate;
-        var _Voterate_After = _Voterate - mVoterate_AddValue;
+        var _Voterate_Before = _Voterate - mVoterate_AddValue;
 
         // The saved ticket count has already been charged, so the start value adds the price back.
         // For example, 500 left after paying 100 animates from 600 to 500.
         float _Ticket = PlayerPrefsHelper.LoadTicket();
-        float _Ticket_After = _Ticket + mPrice_LessValue;
+        float _Ticket_Before = _Ticket + mPrice_LessValue;
 
         //動畫
         var seq = DOTween.Sequence();
@@ -205,7 +205,7 @@ public class UpgradeDetailReceiver : MonoBehaviour
             // The cast truncates each frame's value, so the display only reaches the exact total
             // on the final frame.
             TextProcessorHelper.NumberProcessor((long)value, Panel_Supporter, false);
-        }, _Supporter_After, _Supporter, 0.85f).SetEase(Ease.OutExpo)
+        }, _Supporter_Before, _Supporter, 0.85f).SetEase(Ease.OutExpo)
         .OnComplete(() =>
         {
             // Each panel pulses once when its own count finishes.
@@ -215,7 +215,7 @@ public class UpgradeDetailReceiver : MonoBehaviour
         seq.Join(DOTween.To(value =>
         {
             TextProcessorHelper.NumberProcessor((long)value, Panel_Funds, false);
-        }, _Funds_After, _Funds, 0.85f).SetEase(Ease.OutExpo)
+        }, _Funds_Before, _Funds, 0.85f).SetEase(Ease.OutExpo)
         .OnComplete(() =>
         {
             // The float count rounds totals above 2^24, so the exact one is drawn at the end.
@@ -227,7 +227,7 @@ public class UpgradeDetailReceiver : MonoBehaviour
         seq.Join(DOTween.To(value =>
         {
             TextProcessorHelper.PercentageProcessor(value, Panel_Voterate, false);
-        }, _Voterate_After, _Voterate, 0.85f).SetEase(Ease.OutExpo)
+        }, _Voterate_Before, _Voterate, 0.85f).SetEase(Ease.OutExpo)
         .OnComplete(() =>
         {
             Panel_Voterate.transform.DOPunchScale(new Vector3(0.1f, 0.1f), 0.5f, 1, 1);
@@ -237,7 +237,7 @@ public class UpgradeDetailReceiver : MonoBehaviour
         seq.Join(DOTween.To(value =>
         {
             Text_TicketCount.text = ((int)value).ToString();
-        }, _Ticket_After, _Ticket, 0.85f).SetEase(Ease.OutExpo)
+        }, _Ticket_Before, _Ticket, 0.85f).SetEase(Ease.OutExpo)
         .OnComplete(() =>
         {
             Text_TicketCount.gameObject.transform.DOPunchScale(new Vector3(0.1f, 0.1f), 0.5f, 1, 1);

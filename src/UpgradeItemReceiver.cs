@@ -38,10 +38,10 @@ public class UpgradeItemReceiver : MonoBehaviour
         TextPrice.text = CandidatetDefaultValue.price.ToString();
 
         //判斷被選上的
-        int SelectedColor = PlayerPrefsHelper.LoadSelectedCandidateID();
+        int SelectedID = PlayerPrefsHelper.LoadSelectedCandidateID();
         // The selection marker and the lock marker are set independently, so both can show at
         // once.
-        if (Candidate.id == SelectedColor)
+        if (Candidate.id == SelectedID)
         {
             ImageSelect.SetActive(true);
         }
