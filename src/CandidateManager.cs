@@ -273,8 +273,7 @@ public class CandidateManager : MonoBehaviour
     {
         var nextUpgradeValue = new CandidateValueItem();
        
-        CandidatetDefaultValue mCandidate = null;
-        mCandidate = GetCandidateDefaultValue(mId);
+        CandidatetDefaultValue mCandidate = GetCandidateDefaultValue(mId);
 
         float SupporterSteps = (mCandidate.Max_Supporter_Value - mCandidate.Min_Supporter_Value) / (Max_Levels -1);
         float FundsSteps = (mCandidate.Max_Funds_Value - mCandidate.Min_Funds_Value) / (Max_Levels - 1);
@@ -306,13 +305,11 @@ public class CandidateManager : MonoBehaviour
     /// </summary>
     public int GetNextUpgradePrice(int mId,CandidateValueItem mValueItem)
     {
-        CandidatetDefaultValue mCandidate = null;
-        mCandidate = GetCandidateDefaultValue(mId);
+        CandidatetDefaultValue mCandidate = GetCandidateDefaultValue(mId);
 
-        int mMaxLevel = Max_Levels;
-        // Funds / mMaxLevel is long division. The inner int cast truncates before the division by
+        // Funds / Max_Levels is long division. The inner int cast truncates before the division by
         // 10000, so the fraction is dropped before UpgradeMoneyParameter is applied.
-        int price = (int)((int)((mValueItem.Supporter + (mValueItem.Funds / mMaxLevel)) * mValueItem.Voterate) / 10000 * mCandidate.UpgradeMoneyParameter);
+        int price = (int)((int)((mValueItem.Supporter + (mValueItem.Funds / Max_Levels)) * mValueItem.Voterate) / 10000 * mCandidate.UpgradeMoneyParameter);
 
         return price;
     }
@@ -324,8 +321,7 @@ public class CandidateManager : MonoBehaviour
     Candidate CandidateInit(int mId, bool mIsSelected)
     {
         int price_NextUpgrade;
-        CandidatetDefaultValue mCandidate = null;
-        mCandidate = GetCandidateDefaultValue(mId);
+        CandidatetDefaultValue mCandidate = GetCandidateDefaultValue(mId);
 
         // This value holds the gain for the next level. currentValue below holds the current stats,
         // which are used only for pricing.
@@ -487,9 +483,7 @@ public class CandidateManager : MonoBehaviour
         int mTotalDays;
         // The match length grows by one day per 5 levels: level 1 gives 3 days, level 10 gives 5
         // days, and level 20 gives 7 days, matching Max_Days.
-        float temp = 0.2f * candidate.level;
-
-        mTotalDays = 3 + (int)temp;
+        mTotalDays = Min_Days + (int)(0.2f * candidate.level);
 
         candidate.remainingNumberofDays = mTotalDays;
         candidate.IsBankrupt = false;
@@ -593,7 +587,7 @@ public class CandidateManager : MonoBehaviour
         Candidate[] mCandidateArray = new Candidate[mCount];
         for (int i = 0; i < mCount; i++)
         {
-            mCandidateArray[i] = GetCandidate(IDArray[i], false); ;
+            mCandidateArray[i] = GetCandidate(IDArray[i], false);
         }
 
         return mCandidateArray;

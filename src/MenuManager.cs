@@ -42,7 +42,7 @@ public class MenuManager : MonoBehaviour
         // Menubackgrounds and Menucandidatetsicon are indexed by candidate id, so each array needs
         // an entry for every id that can be selected.
         GO_SelectedCandidate.GetComponent<Image>().sprite = Menubackgrounds[SelectedCandidate.id];
-        GO_SelectedCandidate.gameObject.transform.Find("Panel_Level").Find("Text_Level").GetComponent<Text>().text = SelectedCandidate.level.ToString(); ;
+        GO_SelectedCandidate.gameObject.transform.Find("Panel_Level").Find("Text_Level").GetComponent<Text>().text = SelectedCandidate.level.ToString();
 
         GO_UnselectedCandidate_Left.GetComponent<Image>().sprite = Menubackgrounds[unselectedCandidate[0].id];
         GO_UnselectedCandidate_Left.gameObject.transform.Find("Panel_Level").Find("Text_Level").GetComponent<Text>().text = unselectedCandidate[0].level.ToString();

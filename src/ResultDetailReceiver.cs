@@ -274,12 +274,12 @@ public class ResultDetailReceiver : MonoBehaviour
         // Join runs the count-up in parallel with the slider that was just appended, so the bar
         // and the numbers move together.
         TweenSequence.Join(
-            DOTween.To((System.Single value) =>
+            DOTween.To(value =>
             {
                 // The tween runs on a float, so the vote label shows the value truncated to a
                 // whole number at each step.
                 TextProcessorHelper.NumberProcessor((long)value, Panel_CompetitorMe_TotalVote);
-            }, 0, (float)TotalVote_Me, Duration_Me).SetEase(Ease.OutExpo).OnComplete(() =>
+            }, 0, TotalVote_Me, Duration_Me).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 // The punch is created in OnComplete, so it plays on its own and is not part of
                 // the sequence.
@@ -288,7 +288,7 @@ public class ResultDetailReceiver : MonoBehaviour
             );
 
         TweenSequence.Join(
-            DOTween.To((System.Single value) =>
+            DOTween.To(value =>
             {
                 TextProcessorHelper.PercentageProcessor(value, Panel_CompetitorMe_TotalVoterate);
             }, 0, TotalVoterate_Me, Duration_Me).SetEase(Ease.OutExpo).OnComplete(() =>
@@ -311,17 +311,17 @@ public class ResultDetailReceiver : MonoBehaviour
             );
 
             TweenSequence.Join(
-            DOTween.To((System.Single value) =>
+            DOTween.To(value =>
             {
                 TextProcessorHelper.NumberProcessor((long)value, Panel_Competitor0_TotalVote);
-            }, 0, (float)TotalVote_Competitor0, Duration_Competitor0).SetEase(Ease.OutExpo).OnComplete(() =>
+            }, 0, TotalVote_Competitor0, Duration_Competitor0).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 Panel_Competitor0_TotalVote.transform.DOPunchScale(new Vector3(.1f, .1f), 0.5f, 1, 1);
             })
             );
 
             TweenSequence.Join(
-            DOTween.To((System.Single value) =>
+            DOTween.To(value =>
             {
                 TextProcessorHelper.PercentageProcessor(value, Panel_Competitor0_TotalVoterate);
             }, 0, TotalVoterate_Competitor0, Duration_Competitor0).SetEase(Ease.OutExpo).OnComplete(() =>
@@ -343,17 +343,17 @@ public class ResultDetailReceiver : MonoBehaviour
             );
 
             TweenSequence.Join(
-            DOTween.To((System.Single value) =>
+            DOTween.To(value =>
             {
                 TextProcessorHelper.NumberProcessor((long)value, Panel_Competitor1_TotalVote);
-            }, 0, (float)TotalVote_Competitor1, Duration_Competitor1).SetEase(Ease.OutExpo).OnComplete(() =>
+            }, 0, TotalVote_Competitor1, Duration_Competitor1).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 Panel_Competitor1_TotalVote.transform.DOPunchScale(new Vector3(.1f, .1f), 0.5f, 1, 1);
             })
             );
 
             TweenSequence.Join(
-            DOTween.To((System.Single value) =>
+            DOTween.To(value =>
             {
                 TextProcessorHelper.PercentageProcessor(value, Panel_Competitor1_TotalVoterate);
             }, 0, TotalVoterate_Competitor1, Duration_Competitor1).SetEase(Ease.OutExpo).OnComplete(() =>

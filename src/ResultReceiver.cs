@@ -428,7 +428,7 @@ public class ResultReceiver : MonoBehaviour
             last.Join(DOTween.To(value =>
             {
                 TextProcessorHelper.NumberProcessor((long)value, Panel_Supporter_Current, false);
-            },(float)Original_Supporter_long, (float)Candidate.supporterOnGame, CountdownTime).SetEase(Ease.OutExpo).OnComplete(() =>
+            },Original_Supporter_long, Candidate.supporterOnGame, CountdownTime).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 Panel_Supporter_Current.transform.DOPunchScale(new Vector3(0.1f, 0.1f), CountdownDoneScaleTime, 1, 1f).OnComplete(() =>
                 {
@@ -470,7 +470,7 @@ public class ResultReceiver : MonoBehaviour
             last.Join(DOTween.To(value =>
             {
                 TextProcessorHelper.NumberProcessor((long)value, Panel_Funds_Current, false);
-            }, (float)Original_Funds_long, (float)Candidate.fundsOnGame, CountdownTime).SetEase(Ease.OutExpo).OnComplete(() =>
+            }, Original_Funds_long, Candidate.fundsOnGame, CountdownTime).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 // The float count rounds totals above 2^24, so the exact one is drawn at the end.
                 TextProcessorHelper.NumberProcessor(Candidate.fundsOnGame, Panel_Funds_Current, false);
@@ -514,7 +514,7 @@ public class ResultReceiver : MonoBehaviour
             last.Join(DOTween.To(value =>
             {
                 TextProcessorHelper.PercentageProcessor(value, Panel_Voterate_Current, false);
-            }, (float)Original_Voterate_float, (float)Candidate.voterateOnGame, CountdownTime).SetEase(Ease.OutExpo).OnComplete(() =>
+            }, Original_Voterate_float, Candidate.voterateOnGame, CountdownTime).SetEase(Ease.OutExpo).OnComplete(() =>
             {
                 Panel_Voterate_Current.transform.DOPunchScale(new Vector3(0.1f, 0.1f), CountdownDoneScaleTime, 1, 1f).OnComplete(() =>
                 {

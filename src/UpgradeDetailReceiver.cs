@@ -101,7 +101,7 @@ public class UpgradeDetailReceiver : MonoBehaviour
         Text_Upgrade_Level.text = (Candidate.level + 1).ToString();
 
         //判斷如果等級=20，完全不顯示，只顯示max
-        if (Candidate.level >= 20)
+        if (Candidate.level >= CandidateManager.Max_Levels)
         {
             Panel_Supporter_NextUpgrade.SetActive(false);
             Panel_Funds_NextUpgrade.SetActive(false);
