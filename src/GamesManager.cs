@@ -69,8 +69,8 @@ public class GamesManager : MonoBehaviour {
     public Sprite[] Candidate_5_SpriteArray;
     public Sprite[] Candidate_6_SpriteArray;
 
-    private const long Base_Supporter = 5000000;
-    private const long Base_Funds = 100000000;
+    private const long Base_Supporter = CandidateManager.Base_Supporter;
+    private const long Base_Funds = CandidateManager.Base_Funds;
 
     private float Less_Small_Min = -0.15f;
     private float Less_Small_Max = -0.25f;
